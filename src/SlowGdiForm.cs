@@ -23,8 +23,10 @@ namespace SlowGdi {
 
             this.Disposed += (sender, e) => RandomBitmap.Dispose();
 
-            // Each idle pass queues another paint, so redrawing never stops.
-            Application.Idle += (sender, e) => Invalidate();
+            // Each idle pass queues another paint, so redrawing never stops until the form is disposed.
+            EventHandler idle = (sender, e) => Invalidate();
+            Application.Idle += idle;
+            this.Disposed += (sender, e) => Application.Idle -= idle;
         }
 
         protected override void OnPaint (PaintEventArgs e) {

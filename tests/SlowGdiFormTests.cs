@@ -36,12 +36,20 @@ namespace SlowGdi {
             }
         }
 
-        [Fact]
-        public void ClosingDisposesTheForm () {
+        static WeakReference ShowAndClose () {
             var form = new SlowGdiForm();
             form.Show();
             form.Close();
             Assert.True(form.IsDisposed);
+            return new WeakReference(form);
+        }
+
+        [Fact]
+        public void ClosingDisposesAndReleasesTheForm () {
+            var form = ShowAndClose();
+            GC.Collect();
+            GC.WaitForPendingFinalizers();
+            Assert.False(form.IsAlive, "the closed form is still referenced");
         }
     }
 }
